@@ -47,11 +47,6 @@ namespace WindowsStartupUtility.Tasks {
 	}
 
 	/// <summary>
-	/// Handler for task events.
-	/// </summary>
-	public delegate void TaskEventHandler ( object sender, ITaskEventArgs e );
-
-	/// <summary>
 	/// Task Director class, for executing multiple task at one go.
 	/// </summary>
 	public class TaskDirector : ITask {
