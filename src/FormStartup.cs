@@ -230,6 +230,8 @@ namespace WindowsStartupUtility {
 		/// Clean up any resources being used.
 		/// </summary>
 		protected override void Dispose ( bool disposing ) {
+			// Hides the tray icon first; otherwise Mono's NotifyIcon may fail or hang on exit.
+			notify.Visible = false;
 			if ( disposing && components != null ) {
 				components.Dispose ();
 			}
