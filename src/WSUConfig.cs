@@ -55,9 +55,10 @@ namespace WindowsStartupUtility {
             try
             {
                 // Writing the Run entry needs write access to HKLM. A failure is shown to the user
-                // after the settings above have already been stored.
+                // after the settings above have already been stored. The path is quoted, so Windows
+                // does not stop at a space in it.
                 RegistryKey rk = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true);
-                rk.SetValue("WindowsStartupUtility", StartWithWindows ? Application.ExecutablePath : "");
+                rk.SetValue("WindowsStartupUtility", StartWithWindows ? "\"" + Application.ExecutablePath + "\"" : "");
                 rk.Close();
             }
             catch (Exception ex)

@@ -64,7 +64,7 @@ namespace WindowsStartupUtility.Tests {
 			Assert.AreEqual ( "0011010", shown, "not shown as stored" );
 			( (Button)form.Controls[ "bSave" ] ).PerformClick ( );
 			Assert.AreEqual ( "11001010", Choices ( new WSUConfig ( ) ) );
-			Assert.AreEqual ( Application.ExecutablePath, RunEntry ( ) );
+			Assert.AreEqual ( "\"" + Application.ExecutablePath + "\"", RunEntry ( ) );
 		}
 
 		[Test]
