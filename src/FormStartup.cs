@@ -119,11 +119,12 @@ namespace WindowsStartupUtility {
 		}
 
 		/// <summary>
-		/// While visible, closing is cancelled and replaced by a fade-out; a second close at
-		/// opacity 0 goes through.
+		/// While visible, closing is cancelled and replaced by a fade-out, which also stops a
+		/// fade-in; a second close at opacity 0 goes through.
 		/// </summary>
 		protected override void OnClosing ( System.ComponentModel.CancelEventArgs e ) {
 			if ( Opacity > 0 ) {
+				timerOpen.Enabled = false;
 				timerClose.Enabled = true;
 				e.Cancel = true;
 			}

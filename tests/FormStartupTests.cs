@@ -108,6 +108,15 @@ namespace WindowsStartupUtility.Tests {
 				Click ( form, "smiClose" );
 				Assert.IsTrue ( form.IsDisposed );
 			}
+			using ( FormStartup form = new FormStartup ( ) ) {
+				form.Show ( );
+				Wait.Until ( delegate { return form.Opacity > 0; }, "the fade-in" );
+				Click ( form, "smiClose" );
+				Timer timerClose = (Timer)Field ( form, "timerClose" );
+				Wait.Until ( delegate { return form.Opacity == 0 && ! timerClose.Enabled; }, "the fade-out that Quit starts during the fade-in" );
+				Click ( form, "smiClose" );
+				Assert.IsTrue ( form.IsDisposed );
+			}
 		}
 	}
 }
