@@ -108,6 +108,7 @@ namespace WindowsStartupUtility.Tasks {
 		public void Execute ( ) {
 			// A second call while running is ignored.
 			if ( ! Executing ) {
+				Executing = true;
 				t = new Thread ( new ThreadStart ( ThreadLoop ) );
 				t.Start ();
 			}

@@ -106,6 +106,7 @@ namespace WindowsStartupUtility.Tasks {
         /// </summary>
         public void Execute() {
             if (!Executing) {
+                Executing = true;
                 t = new Thread(ThreadLoop);
                 t.Start();
             }

@@ -56,7 +56,7 @@ namespace WindowsStartupUtility.Tasks {
 		private ArrayList tasks = new ArrayList();
 		private Thread t;
 		/// <summary>
-		/// Set only by the worker thread; Execute reads it to refuse a second concurrent run.
+		/// Set by Execute before the worker thread starts, so a second concurrent run is refused.
 		/// </summary>
 		private bool ThreadExecuting;
 
@@ -107,8 +107,8 @@ namespace WindowsStartupUtility.Tasks {
 				// Raised before Execute so the form shows the task name before any step messages.
 				OnTaskBeginExecute ( task.Name );
 				task.Execute ( );
-				// Gives a threaded task time to start its own thread and set its executing flag;
-				// polling at once could see false and skip ahead.
+				// A short pause after each start; a task sets its executing flag in Execute, before its
+				// own thread starts, so polling never sees false too early.
 				Thread.Sleep ( 500 ); // we need some delay here
 				// Polls every 100 ms until the task reports it is done, so tasks never overlap.
 				while ( task.StillExecute ) {
@@ -178,6 +178,7 @@ namespace WindowsStartupUtility.Tasks {
 		public void Execute ( ) {
 			// A call while a run is in progress does nothing; it is not queued.
 			if ( ! ThreadExecuting ) {
+				ThreadExecuting = true;
 				t = new Thread ( new ThreadStart ( ThreadLoop ) );
 				t.Start ();
 			}
