@@ -111,6 +111,7 @@ namespace WindowsStartupUtility
             this.lblDalvaRio.TabIndex = 7;
             this.lblDalvaRio.TabStop = true;
             this.lblDalvaRio.Text = "http://www.product-site.example/";
+            this.lblDalvaRio.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.labelVersion_Click);
             // 
             // FormSettings
             // 
