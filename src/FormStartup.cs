@@ -112,6 +112,7 @@ namespace WindowsStartupUtility {
 			if ( Program.Config.FirstUse ) {
 				FormSettings fs = new FormSettings ( );
 				fs.ShowDialog ( );
+				fs.Dispose ( );
 			}
 			timerOpen.Enabled = true;
 
@@ -205,6 +206,7 @@ namespace WindowsStartupUtility {
 		private void smiSettings_Click ( object sender, EventArgs e ) {
 			FormSettings fs = new FormSettings ( );
 			fs.ShowDialog ( );
+			fs.Dispose ( );
 		}
 
 		private void smiExecute_Click ( object sender, EventArgs e ) {
@@ -225,6 +227,7 @@ namespace WindowsStartupUtility {
 			if ( e.Button == MouseButtons.Left ) {
 				FormSettings fs = new FormSettings ();
 				fs.ShowDialog ();
+				fs.Dispose ();
 			}
 		}
 		/// <summary>
