@@ -44,20 +44,24 @@ namespace WindowsStartupUtility.Tasks {
                 // Only the subkeys of RecentDocs are deleted; the key itself and its own values
                 // stay. If the key is absent, OpenSubKey returns null and the exception ends this
                 // block with nothing deleted.
-                foreach (String s in hklm.OpenSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Explorer\\RecentDocs", true).GetSubKeyNames()) {
+                RegistryKey docs = hklm.OpenSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Explorer\\RecentDocs", true);
+                foreach (String s in docs.GetSubKeyNames()) {
                     OnStep("HKLM\\Software\\Microsoft\\Windows\\CurrentVersion\\Explorer\\RecentDocs\\" + s);
                     DeleteKey(hklm, "Software\\Microsoft\\Windows\\CurrentVersion\\Explorer\\RecentDocs\\" + s);
                 }
+                docs.Close();
             } catch (Exception) {
             }
 
             try {
                 // This block is separate from the HKLM one, so a failure there does not skip the
                 // current user's history.
-                foreach (String s in hkcu.OpenSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Explorer\\RecentDocs", true).GetSubKeyNames()) {
+                RegistryKey docs = hkcu.OpenSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Explorer\\RecentDocs", true);
+                foreach (String s in docs.GetSubKeyNames()) {
                     OnStep("HKCU\\Software\\Microsoft\\Windows\\CurrentVersion\\Explorer\\RecentDocs\\" + s);
                     DeleteKey(hkcu, "Software\\Microsoft\\Windows\\CurrentVersion\\Explorer\\RecentDocs\\" + s);
                 }
+                docs.Close();
             } catch (Exception) {
             }
 
