@@ -85,7 +85,7 @@ namespace WindowsStartupUtility
             this.bSave.TabIndex = 6;
             this.bSave.Text = "Save";
             this.bSave.UseVisualStyleBackColor = true;
-            this.bSave.Click += new System.EventHandler(this.bClose_Click);
+            this.bSave.Click += new System.EventHandler(this.bSave_Click);
             // 
             // bClose
             // 
@@ -96,7 +96,7 @@ namespace WindowsStartupUtility
             this.bClose.TabIndex = 6;
             this.bClose.Text = "Close";
             this.bClose.UseVisualStyleBackColor = true;
-            this.bClose.Click += new System.EventHandler(this.button1_Click);
+            this.bClose.Click += new System.EventHandler(this.bClose_Click);
             // 
             // lblDalvaRio
             // 

@@ -12,7 +12,7 @@ namespace WindowsStartupUtility {
         }
 
         /// <summary>
-        /// Each item's text is also the key that bClose_Click looks up, so these strings must match
+        /// Each item's text is also the key that bSave_Click looks up, so these strings must match
         /// the ones used there exactly. The initial checked state comes from the stored config.
         /// </summary>
         private void FormSettings_Load(object sender, EventArgs e) {
@@ -30,7 +30,7 @@ namespace WindowsStartupUtility {
         /// Bound to the Save button. It reads each cleaner's state by finding its display text
         /// among the checked items, then saves and closes the window.
         /// </summary>
-        private void bClose_Click(object sender, EventArgs e) {
+        private void bSave_Click(object sender, EventArgs e) {
             Program.Config.StartWithWindows = chkStart.Checked;
             Program.Config.Cookies = taskList.CheckedItems.Contains("Cookies Cleaner");
             Program.Config.InternetCache = taskList.CheckedItems.Contains("Internet Cache Cleaner");
@@ -46,7 +46,7 @@ namespace WindowsStartupUtility {
         /// <summary>
         /// Bound to the Close button. Any changes are dropped without saving.
         /// </summary>
-        private void button1_Click(object sender, EventArgs e) {
+        private void bClose_Click(object sender, EventArgs e) {
             Close();
         }
 
