@@ -166,30 +166,23 @@ namespace WindowsStartupUtility {
 		/// </summary>
 		protected void OnFinishShown ( ) {
 			Director.Clear ();
-			ITask task = null;
 			if ( Program.Config.Cookies ) {
-				task = new CookiesCleanerTask ();
-				Director.AddTask ( task );
+				Director.AddTask ( new CookiesCleanerTask () );
 			}
 			if ( Program.Config.InternetCache ) {
-				task = new InternetCacheCleanerTask ();
-				Director.AddTask ( task );
+				Director.AddTask ( new InternetCacheCleanerTask () );
 			}
 			if ( Program.Config.MicMRU ) {
-				task = new MicrosoftMRUCleanerTask ( );
-				Director.AddTask ( task );
+				Director.AddTask ( new MicrosoftMRUCleanerTask ( ) );
 			}
 			if ( Program.Config.Recent ) {
-				task = new RecentCleanerTask ();
-				Director.AddTask ( task );
+				Director.AddTask ( new RecentCleanerTask () );
 			}
 			if ( Program.Config.Temp ) {
-				task = new TempCleanerTask ();
-				Director.AddTask ( task );
+				Director.AddTask ( new TempCleanerTask () );
 			}
 			if ( Program.Config.WinMRU ) {
-				task = new WindowsMRUCleanerTask ();
-				Director.AddTask ( task );
+				Director.AddTask ( new WindowsMRUCleanerTask () );
 			}
 			// With nothing selected the window fades straight out and Finish is never raised.
 			if ( Director.Count == 0 ) {
