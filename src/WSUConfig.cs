@@ -71,7 +71,7 @@ namespace WindowsStartupUtility {
         /// A missing value yields the default, and any nonzero stored integer reads as true.
         /// </summary>
         private bool GetBool(RegistryKey key, string valname, bool def) {
-            return ((int)key.GetValue(valname, def ? 1 : 0) == 0) ? false : true;
+            return (int)key.GetValue(valname, def ? 1 : 0) != 0;
         }
 
         private void SetBool(RegistryKey key, string valname, bool val) {
