@@ -35,11 +35,10 @@ namespace WindowsStartupUtility.Tasks {
 		}
 
 		/// <summary>
-		/// Subclasses may override this to clean more than the starting directory; they must set
-		/// Executing and call OnEnd the same way.
+		/// Subclasses may override this to clean more than the starting directory; they must call
+		/// OnEnd and then clear Executing the same way. Execute sets Executing before this starts.
 		/// </summary>
 		protected virtual void ThreadLoop ( ) {
-			Executing = true;
 			// A missing directory is not an error; the task just ends.
 			if ( Directory.Exists ( directory ) ) {
 				CleanDir ( directory, deldir, delsubdir );

@@ -16,8 +16,6 @@ namespace WindowsStartupUtility.Tasks {
         protected bool Executing;
 
         protected virtual void ThreadLoop() {
-            Executing = true;
-
             RegistryKey hklm = Registry.LocalMachine;
             RegistryKey hkcu = Registry.CurrentUser;
             

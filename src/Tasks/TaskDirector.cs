@@ -90,7 +90,6 @@ namespace WindowsStartupUtility.Tasks {
 		/// off the UI thread.
 		/// </summary>
 		private void ThreadLoop ( ) {
-			ThreadExecuting = true;
 			foreach ( ITask task in tasks ) {
 				// Removing before adding keeps a task that is run again from getting a second
 				// subscription and firing each event twice.

@@ -42,8 +42,6 @@ namespace WindowsStartupUtility.Tasks {
         }
 
         protected override void ThreadLoop() {
-            Executing = true;
-
             foreach (String dir in TempsDirs) {
                 // A listed path that no longer exists is skipped rather than reported.
                 if (Directory.Exists(dir)) {
